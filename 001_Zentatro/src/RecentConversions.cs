@@ -75,6 +75,10 @@ namespace Zentatro
             upgradeSuggestionsTimer.Interval = UpgradeSuggestionsInterval();
             this.upgradeSuggestionsTimer = upgradeSuggestionsTimer;
             this.upgradeSuggestionsTimer.Tick += this.SuggestUpgrade;
+            if (!subscribed)
+            {
+                this.upgradeSuggestionsTimer.Start();
+            }
             
             // Hide on load
             this.Hide();
@@ -581,9 +585,9 @@ namespace Zentatro
                     }
                     else
                     {
-                        // The demo count only grows while it is below the maximum. For free users
-                        // it is incremented once per new conversion, up to that cap.
-                        if (!this.subscribed && ConversionsController.DemoConversionRequestsCount() < SettingsController.GetMaxDemoConversionRequestsCount())
+                        // The demo count only grows while it is at or below the maximum. For free
+                        // users it is incremented once per new conversion, up to one past that cap.
+                        if (!this.subscribed && ConversionsController.DemoConversionRequestsCount() <= SettingsController.GetMaxDemoConversionRequestsCount())
                         {
                             ConversionsController.DemoConversionRequested();
                         }
@@ -1121,6 +1125,10 @@ namespace Zentatro
                 else if (action == "SignIn")
                 {
                     ZentatroNotifyIcon.BalloonTipClicked += new System.EventHandler(this.BallonAction_SignIn);
+                }
+                else if (action == "ContactSupport")
+                {
+                    ZentatroNotifyIcon.BalloonTipClicked += new System.EventHandler(this.BallonAction_ContactSupport);
                 }
                 this.ZentatroNotifyIcon.BalloonTipTitle = title;
                 this.ZentatroNotifyIcon.BalloonTipText = message;

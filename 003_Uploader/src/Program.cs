@@ -39,7 +39,12 @@ namespace Uploader
                             ConversionsController.ReplaceTempoaryId(ticketId, fileIdResponse.value);
                             Response<string> conversionResponse = ApiController.ConvertFile(fileIdResponse.value, newConvertTo);
 
-                            if (conversionResponse.message == Messages.OK)
+                            if (conversionResponse.message == Messages.OK && newConvertTo == "2UPLOAD")
+                            {
+                                // An upload-only job is done once the service has accepted it.
+                                ConversionsController.MarkConversionAsRetrieved(fileIdResponse.value, Messages.OK);
+                            }
+                            else if (conversionResponse.message == Messages.OK)
                             {
                                 ConversionsController.MarkConversionAsProcessing(fileIdResponse.value);
                             }
