@@ -84,6 +84,7 @@ namespace System.Data.SqlServerCe
     public class SqlCeDataReader
     {
         private readonly SqliteDataReader reader;
+        private bool onRow;
 
         internal SqlCeDataReader(SqliteDataReader reader)
         {
@@ -92,11 +93,14 @@ namespace System.Data.SqlServerCe
 
         public bool Read()
         {
-            return reader.Read();
+            return onRow = reader.Read();
         }
 
+        // As under SQL Server Compact, a column can't be read once Read has found no row.
         public bool IsDBNull(int i)
         {
+            if (!onRow)
+                throw new InvalidOperationException("No data exists for the row or column.");
             return reader.IsDBNull(i);
         }
 

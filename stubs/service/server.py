@@ -27,7 +27,7 @@ with open(os.path.join(HERE, 'accounts.json')) as f:
     ACCOUNTS = {account['username']: account for account in json.load(f)}
 
 # The free account's rules: conversions a week, and one conversion at a time.
-WEEKLY_CONVERSIONS = 5
+WEEKLY_CONVERSIONS = 10
 WEEK = 7 * 24 * 3600
 # A conversion type is "2" and the result's extension; 2UPLOAD stores the file instead.
 EXTENSIONS = {'doc', 'docx', 'xls', 'xlsx', 'ppt', 'pptx', 'odt', 'ods', 'odp', 'txt', 'html', 'jpg', 'png', 'tiff', 'xps'}
