@@ -46,7 +46,7 @@ namespace Zentatro
             conversionsUiList.Columns.Add("Status", conversionsUiList.Width / 3, HorizontalAlignment.Center);
             // Shares storage with conversionsUiList.Items; adding or clearing here changes the
             // visible list.
-            items = new ListView.ListViewItemCollection(conversionsUiList);
+            items = conversionsUiList.Items;
             conversionsUiList.View = View.Details;
 
             LoadImageList();

@@ -17,6 +17,12 @@ namespace Zentatro.Tests
         public static readonly string Root = FindRoot();
         public static readonly string OpenedLog = Path.Combine(Path.GetTempPath(), "zentatro-opened.log");
 
+        static Helpers()
+        {
+            // Explorer's and the browser's stand-ins come first, as in the README's start command
+            Environment.SetEnvironmentVariable("PATH", Path.Combine(Root, "stubs", "hosts") + ":" + Environment.GetEnvironmentVariable("PATH"));
+        }
+
         static string FindRoot()
         {
             var dir = SettingsController.GetCurrentPath();
@@ -68,6 +74,43 @@ namespace Zentatro.Tests
             return output;
         }
 
+        // starts a program of the test folder under Mono on the display
+        public static Process Start(string program, string arguments = "")
+        {
+            var info = new ProcessStartInfo("mono", "\"" + Path.Combine(SettingsController.GetCurrentPath(), program) + "\" " + arguments);
+            info.UseShellExecute = false;
+            return Process.Start(info);
+        }
+
+        // ends the tray programs that a test started
+        public static void EndTrayPrograms()
+        {
+            Process.Start("pkill", "-f \"" + Path.Combine(SettingsController.GetCurrentPath(), "Zentatro.exe") + "\"").WaitForExit();
+        }
+
+        // signs in through the sign-in window once it is open, as a user types
+        public static void SignInThroughWindow(string username, string password)
+        {
+            Process.Start("xdotool", "search --sync --name \"Sign in to Zentatro\" windowfocus --sync %1 type \"" + username + "\"").WaitForExit();
+            Process.Start("xdotool", "key Tab type \"" + password + "\"").WaitForExit();
+            Process.Start("xdotool", "key Return").WaitForExit();
+        }
+
+        // the lines that the Explorer and browser stand-ins record while the action runs
+        public static string Opened(Action action, int lines = 1)
+        {
+            long start = File.Exists(OpenedLog) ? new FileInfo(OpenedLog).Length : 0;
+            action();
+            string opened = "";
+            for (int i = 0; i < 100 && opened.Split('\n').Length <= lines; i++)
+            {
+                Thread.Sleep(100);
+                if (File.Exists(OpenedLog))
+                    opened = File.ReadAllText(OpenedLog).Substring((int)start);
+            }
+            return opened;
+        }
+
         public static string NewFile(string name, string text)
         {
             var dir = Path.Combine(Path.GetTempPath(), "zentatro-tests", Guid.NewGuid().ToString());
@@ -114,7 +157,8 @@ namespace Zentatro.Tests
 
         public void Dispose()
         {
-            process.Kill();
+            if (!process.HasExited)
+                process.Kill();
             process.WaitForExit();
         }
     }

@@ -1,0 +1,102 @@
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using Authenticator;
+using Controllers;
+using Xunit;
+
+namespace Zentatro.Tests
+{
+    /// <summary>
+    /// The sign-in program that AuthenticationController.SignIn starts, against the service's
+    /// stand-in; a user's typing is played by xdotool on the display.
+    /// </summary>
+    [Collection("service")]
+    public class SignInTests
+    {
+        public SignInTests()
+        {
+            Helpers.ResetDatabase();
+        }
+
+        static SignInForm Window(string username, string password)
+        {
+            var form = new SignInForm();
+            Helpers.Field<TextBox>(form, "textBoxUsername").Text = username;
+            Helpers.Field<TextBox>(form, "textBoxPassword").Text = password;
+            form.Show();
+            Helpers.Field<Button>(form, "buttonSignIn").PerformClick();
+            return form;
+        }
+
+        [Fact]
+        public void SignedOutZentatroStartsAfterASignInAndEndsWhenTheWindowIsClosed()
+        {
+            var tray = Helpers.Start("Zentatro.exe");
+            System.Diagnostics.Process.Start("xdotool", "search --sync --name \"Sign in to Zentatro\" windowkill").WaitForExit();
+            Assert.True(tray.WaitForExit(20000));
+            Assert.False(AuthenticationController.IsAuthenticated());
+
+            tray = Helpers.Start("Zentatro.exe");
+            Helpers.SignInThroughWindow("ana@zentatro.example", "ana-secret");
+            Assert.False(tray.WaitForExit(5000));
+            Assert.Equal("ana@zentatro.example", AuthenticationController.GetUserEmail());
+            Helpers.EndTrayPrograms();
+        }
+
+        [Fact]
+        public void SignedOutUploaderSignsInThenUploads()
+        {
+            var uploader = Helpers.Start("Uploader.exe", "2DOCX \"" + Helpers.NewFile("a.pdf", Helpers.TextPdf) + "\"");
+            Helpers.SignInThroughWindow("ana@zentatro.example", "ana-secret");
+            Assert.True(uploader.WaitForExit(30000));
+            Helpers.EndTrayPrograms();
+            var id = Assert.Single(ConversionsController.GetActiveConversions());
+            Assert.True(ApiController.DeleteFile(AuthenticationController.GetUserToken(), id).message == Messages.OK);
+        }
+
+        [Fact]
+        public void RefusalIsShownAndTheWindowStaysOpen()
+        {
+            foreach (var credentials in new[] { new[] { "ana@zentatro.example", "wrong" }, new[] { "", "" } })
+            {
+                using (var form = Window(credentials[0], credentials[1]))
+                {
+                    Assert.False(form.IsDisposed);
+                    Assert.Equal(Messages.InvalidParametars, Helpers.Field<Label>(form, "labelMessage").Text);
+                }
+            }
+            Assert.False(AuthenticationController.IsAuthenticated());
+            Assert.Empty(AuthenticationController.LoadAutoCompleteCollection());
+        }
+
+        [Fact]
+        public void GoodSignInClosesTheWindowAndTheUsernameIsOfferedNextTime()
+        {
+            Assert.True(Window("ana@zentatro.example", "ana-secret").IsDisposed);
+            Assert.True(AuthenticationController.IsAuthenticated());
+
+            Helpers.ResetDatabase();
+            AuthenticationController.StoreToAutoCompleteCollection("ana@zentatro.example");
+            var form = Window("ana@zentatro.example", "ana-secret");
+            Assert.Contains("ana@zentatro.example", new SignInForm().Controls.OfType<TextBox>().First().AutoCompleteCustomSource.Cast<string>());
+            // a remembered username is not stored again
+            Assert.Single(AuthenticationController.LoadAutoCompleteCollection());
+        }
+
+        [Fact]
+        public void SignInBalloonSignsOutAndOpensTheWindowAgain()
+        {
+            ServiceTests.SignIn();
+            var oldToken = AuthenticationController.GetUserToken();
+            using (var form = new RecentConversions())
+            {
+                var typing = Task.Run(() => Helpers.SignInThroughWindow("ben@zentatro.example", "ben-secret"));
+                Helpers.Call(form, "BallonAction_SignIn", null, null);
+                typing.Wait();
+            }
+            Assert.Equal(Messages.InvalidUserToken, ApiController.InvalidateToken(oldToken).message);
+            Assert.Equal("ben@zentatro.example", AuthenticationController.GetUserEmail());
+        }
+    }
+}
