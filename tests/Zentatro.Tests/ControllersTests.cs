@@ -100,6 +100,13 @@ namespace Zentatro.Tests
         }
 
         [Fact]
+        public void UploaderWithAWrongArgumentCountExitsWithNoOutput()
+        {
+            Assert.Equal("", Helpers.Run("Uploader.exe", "2DOCX"));
+            Assert.Empty(ConversionsController.GetActiveConversions());
+        }
+
+        [Fact]
         public void LogAppendsItsLine()
         {
             new Log("first");

@@ -76,11 +76,12 @@ namespace Zentatro.Tests
             Assert.True(Window("ana@zentatro.example", "ana-secret").IsDisposed);
             Assert.True(AuthenticationController.IsAuthenticated());
 
+            // the username is offered next time, and is not stored again
+            using (var next = new SignInForm())
+                Assert.Equal(new[] { "ana@zentatro.example" }, Helpers.Field<TextBox>(next, "textBoxUsername").AutoCompleteCustomSource.Cast<string>());
             Helpers.ResetDatabase();
             AuthenticationController.StoreToAutoCompleteCollection("ana@zentatro.example");
-            var form = Window("ana@zentatro.example", "ana-secret");
-            Assert.Contains("ana@zentatro.example", new SignInForm().Controls.OfType<TextBox>().First().AutoCompleteCustomSource.Cast<string>());
-            // a remembered username is not stored again
+            Assert.True(Window("ana@zentatro.example", "ana-secret").IsDisposed);
             Assert.Single(AuthenticationController.LoadAutoCompleteCollection());
         }
 
