@@ -82,16 +82,17 @@ namespace Zentatro.Tests
             return Process.Start(info);
         }
 
-        // ends the tray programs that a test started
-        public static void EndTrayPrograms()
+        // ends the programs that a test started
+        public static void EndPrograms()
         {
-            Process.Start("pkill", "-f \"" + Path.Combine(SettingsController.GetCurrentPath(), "Zentatro.exe") + "\"").WaitForExit();
+            foreach (var program in new[] { "Zentatro.exe", "Authenticator.exe" })
+                Process.Start("pkill", "-f \"" + Path.Combine(SettingsController.GetCurrentPath(), program) + "\"").WaitForExit();
         }
 
-        // signs in through the sign-in window once it is open, as a user types
+        // signs in through the sign-in window once it shows, as a user types
         public static void SignInThroughWindow(string username, string password)
         {
-            Process.Start("xdotool", "search --sync --name \"Sign in to Zentatro\" windowfocus --sync %1 type \"" + username + "\"").WaitForExit();
+            Process.Start("xdotool", "search --sync --onlyvisible --name \"Sign in to Zentatro\" sleep 1 windowfocus --sync %1 type \"" + username + "\"").WaitForExit();
             Process.Start("xdotool", "key Tab type \"" + password + "\"").WaitForExit();
             Process.Start("xdotool", "key Return").WaitForExit();
         }

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
@@ -12,11 +13,16 @@ namespace Zentatro.Tests
     /// stand-in; a user's typing is played by xdotool on the display.
     /// </summary>
     [Collection("service")]
-    public class SignInTests
+    public class SignInTests : IDisposable
     {
         public SignInTests()
         {
             Helpers.ResetDatabase();
+        }
+
+        public void Dispose()
+        {
+            Helpers.EndPrograms();
         }
 
         static SignInForm Window(string username, string password)
@@ -33,7 +39,7 @@ namespace Zentatro.Tests
         public void SignedOutZentatroStartsAfterASignInAndEndsWhenTheWindowIsClosed()
         {
             var tray = Helpers.Start("Zentatro.exe");
-            System.Diagnostics.Process.Start("xdotool", "search --sync --name \"Sign in to Zentatro\" windowkill").WaitForExit();
+            System.Diagnostics.Process.Start("xdotool", "search --sync --onlyvisible --name \"Sign in to Zentatro\" windowkill").WaitForExit();
             Assert.True(tray.WaitForExit(20000));
             Assert.False(AuthenticationController.IsAuthenticated());
 
@@ -41,7 +47,6 @@ namespace Zentatro.Tests
             Helpers.SignInThroughWindow("ana@zentatro.example", "ana-secret");
             Assert.False(tray.WaitForExit(5000));
             Assert.Equal("ana@zentatro.example", AuthenticationController.GetUserEmail());
-            Helpers.EndTrayPrograms();
         }
 
         [Fact]
@@ -50,7 +55,6 @@ namespace Zentatro.Tests
             var uploader = Helpers.Start("Uploader.exe", "2DOCX \"" + Helpers.NewFile("a.pdf", Helpers.TextPdf) + "\"");
             Helpers.SignInThroughWindow("ana@zentatro.example", "ana-secret");
             Assert.True(uploader.WaitForExit(30000));
-            Helpers.EndTrayPrograms();
             var id = Assert.Single(ConversionsController.GetActiveConversions());
             Assert.True(ApiController.DeleteFile(AuthenticationController.GetUserToken(), id).message == Messages.OK);
         }
