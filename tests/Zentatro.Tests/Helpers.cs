@@ -141,7 +141,11 @@ namespace Zentatro.Tests
             var port = new Uri(SettingsController.GetApiUrl()).Port;
             var info = new ProcessStartInfo("python3", "\"" + Path.Combine(Helpers.Root, "stubs", "service", "server.py") + "\" " + port);
             info.UseShellExecute = false;
+            // its request log is read and dropped, so that a full pipe never stops it
+            info.RedirectStandardError = true;
             process = Process.Start(info);
+            process.ErrorDataReceived += (sender, e) => { };
+            process.BeginErrorReadLine();
             for (int i = 0; i < 100; i++)
             {
                 try

@@ -25,14 +25,17 @@ namespace Zentatro.Tests
             Helpers.EndPrograms();
         }
 
-        static SignInForm Window(string username, string password)
+        // signs in through a window of this process, kept off the display so that xdotool finds only
+        // the sign-in program's: the message it shows, or null once it closed
+        static string SignInWith(string username, string password)
         {
-            var form = new SignInForm();
-            Helpers.Field<TextBox>(form, "textBoxUsername").Text = username;
-            Helpers.Field<TextBox>(form, "textBoxPassword").Text = password;
-            form.Show();
-            Helpers.Field<Button>(form, "buttonSignIn").PerformClick();
-            return form;
+            using (var form = new SignInForm())
+            {
+                Helpers.Field<TextBox>(form, "textBoxUsername").Text = username;
+                Helpers.Field<TextBox>(form, "textBoxPassword").Text = password;
+                Helpers.Call(form, "buttonSignIn_Click", null, EventArgs.Empty);
+                return form.IsDisposed ? null : Helpers.Field<Label>(form, "labelMessage").Text;
+            }
         }
 
         [Fact]
@@ -62,14 +65,8 @@ namespace Zentatro.Tests
         [Fact]
         public void RefusalIsShownAndTheWindowStaysOpen()
         {
-            foreach (var credentials in new[] { new[] { "ana@zentatro.example", "wrong" }, new[] { "", "" } })
-            {
-                using (var form = Window(credentials[0], credentials[1]))
-                {
-                    Assert.False(form.IsDisposed);
-                    Assert.Equal(Messages.InvalidParametars, Helpers.Field<Label>(form, "labelMessage").Text);
-                }
-            }
+            Assert.Equal(Messages.InvalidParametars, SignInWith("ana@zentatro.example", "wrong"));
+            Assert.Equal(Messages.InvalidParametars, SignInWith("", ""));
             Assert.False(AuthenticationController.IsAuthenticated());
             Assert.Empty(AuthenticationController.LoadAutoCompleteCollection());
         }
@@ -77,15 +74,14 @@ namespace Zentatro.Tests
         [Fact]
         public void GoodSignInClosesTheWindowAndTheUsernameIsOfferedNextTime()
         {
-            Assert.True(Window("ana@zentatro.example", "ana-secret").IsDisposed);
+            Assert.Null(SignInWith("ana@zentatro.example", "ana-secret"));
             Assert.True(AuthenticationController.IsAuthenticated());
-
             // the username is offered next time, and is not stored again
             using (var next = new SignInForm())
                 Assert.Equal(new[] { "ana@zentatro.example" }, Helpers.Field<TextBox>(next, "textBoxUsername").AutoCompleteCustomSource.Cast<string>());
             Helpers.ResetDatabase();
             AuthenticationController.StoreToAutoCompleteCollection("ana@zentatro.example");
-            Assert.True(Window("ana@zentatro.example", "ana-secret").IsDisposed);
+            Assert.Null(SignInWith("ana@zentatro.example", "ana-secret"));
             Assert.Single(AuthenticationController.LoadAutoCompleteCollection());
         }
 
