@@ -77,6 +77,7 @@ namespace Zentatro.Tests
                 var list = Helpers.Field<ListView>(tray, "conversionsUiList");
                 Assert.Equal(new[] { "b.pdf|/docs|In progress", "a.docx|/docs|Converted" },
                     list.Items.Cast<ListViewItem>().Select(i => string.Join("|", i.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text))));
+                Assert.All(list.Items.Cast<ListViewItem>(), i => Assert.True(list.SmallImageList.Images.ContainsKey(i.ImageKey)));
 
                 Helpers.Call(tray, "ZentatroNotifyIcon_MouseClick", null, null);
                 Assert.True(tray.Visible);
