@@ -125,7 +125,6 @@ namespace Zentatro.Tests
         public void PollingRetrievesFailedScannedAndUnknownConversions()
         {
             SignIn();
-            var token = AuthenticationController.GetUserToken();
             ConversionsController.CreateJob("unknown", "/docs/gone.pdf", "2DOCX", Messages.OK, ConversionsController.StageInProcess);
             using (var form = new RecentConversions())
             {

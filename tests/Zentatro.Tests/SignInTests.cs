@@ -86,7 +86,7 @@ namespace Zentatro.Tests
         }
 
         [Fact]
-        public void SignInBalloonSignsOutAndOpensTheWindowAgain()
+        public async Task SignInBalloonSignsOutAndOpensTheWindowAgain()
         {
             ServiceTests.SignIn();
             var oldToken = AuthenticationController.GetUserToken();
@@ -94,7 +94,7 @@ namespace Zentatro.Tests
             {
                 var typing = Task.Run(() => Helpers.SignInThroughWindow("ben@zentatro.example", "ben-secret"));
                 Helpers.Call(form, "BallonAction_SignIn", null, null);
-                typing.Wait();
+                await typing;
             }
             Assert.Equal(Messages.InvalidUserToken, ApiController.InvalidateToken(oldToken).message);
             Assert.Equal("ben@zentatro.example", AuthenticationController.GetUserEmail());

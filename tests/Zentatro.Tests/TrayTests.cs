@@ -205,7 +205,7 @@ namespace Zentatro.Tests
         {
             var pre = new PreConversionPopUp();
             pre.Show();
-            Assert.Single(new[] { "pictureBoxOCR", "pictureBoxSpeed", "pictureBoxMulti" }.Where(n => Helpers.Field<PictureBox>(pre, n).Visible));
+            Assert.Single(new[] { "pictureBoxOCR", "pictureBoxSpeed", "pictureBoxMulti" }, n => Helpers.Field<PictureBox>(pre, n).Visible);
             Helpers.Call(pre, "pictureBoxClose_Click", null, null);
             Assert.True(pre.IsDisposed);
 
