@@ -34,7 +34,7 @@ EXTENSIONS = {'doc', 'docx', 'xls', 'xlsx', 'ppt', 'pptx', 'odt', 'ods', 'odp', 
 
 lock = threading.Lock()
 tokens = {}        # token -> username
-files = {}         # id -> uploaded file: owner, data, conversion, stored
+files = {}         # id -> uploaded file: owner, data, conversion
 results = {}       # id -> converted file: owner, parent, data
 conversions = {}   # username -> times of the conversions asked for
 
@@ -86,7 +86,7 @@ def upload_file(fields):
     if 'file' not in fields:
         raise Refused('InvalidParametars')
     file_id = secrets.token_hex(8)
-    files[file_id] = {'owner': username, 'data': fields['file'], 'conversion': None, 'stored': False}
+    files[file_id] = {'owner': username, 'data': fields['file'], 'conversion': None}
     return {'file': {'id': file_id}}
 
 
@@ -94,8 +94,8 @@ def convert_file(fields):
     username = user_of(fields)
     file = file_of(fields, username)
     kind = fields.get('conversionType', '')
+    # an upload-only file stays in the account's storage, unconverted
     if kind == '2UPLOAD':
-        file['stored'] = True
         return {}
     if not kind.startswith('2') or kind[1:].lower() not in EXTENSIONS:
         raise Refused('InvalidParametars')

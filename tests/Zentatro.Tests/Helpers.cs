@@ -60,14 +60,20 @@ namespace Zentatro.Tests
             return (T)target.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(target);
         }
 
-        // runs a program of the test folder under Mono, with the host stand-ins first on PATH
-        public static string Run(string program, string arguments, bool display = false)
+        static ProcessStartInfo Mono(string program, string arguments)
         {
             var info = new ProcessStartInfo("mono", "\"" + Path.Combine(SettingsController.GetCurrentPath(), program) + "\" " + arguments);
             info.UseShellExecute = false;
+            return info;
+        }
+
+        // runs a program of the test folder under Mono off the display, so that a tray program it
+        // starts ends at once, and returns what it printed
+        public static string Run(string program, string arguments)
+        {
+            var info = Mono(program, arguments);
             info.RedirectStandardOutput = true;
-            if (!display)
-                info.EnvironmentVariables.Remove("DISPLAY");
+            info.EnvironmentVariables.Remove("DISPLAY");
             var process = Process.Start(info);
             string output = process.StandardOutput.ReadToEnd();
             process.WaitForExit();
@@ -77,9 +83,7 @@ namespace Zentatro.Tests
         // starts a program of the test folder under Mono on the display
         public static Process Start(string program, string arguments = "")
         {
-            var info = new ProcessStartInfo("mono", "\"" + Path.Combine(SettingsController.GetCurrentPath(), program) + "\" " + arguments);
-            info.UseShellExecute = false;
-            return Process.Start(info);
+            return Process.Start(Mono(program, arguments));
         }
 
         // ends the programs that a test started
