@@ -9,6 +9,7 @@ namespace Zentatro
             if (disposing && (components != null))
             {
                 components.Dispose();
+                ZentatroNotifyIcon.Dispose();
             }
             base.Dispose(disposing);
         }

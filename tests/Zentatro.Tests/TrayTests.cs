@@ -201,6 +201,16 @@ namespace Zentatro.Tests
         }
 
         [Fact]
+        public void DisposingTheWindowDisposesItsTrayIcon()
+        {
+            // left to the finalizer, the icon keeps the process from ending after Exit or Sign out
+            bool disposed = false;
+            Tray.Disposed += (s, e) => disposed = true;
+            form.Dispose();
+            Assert.True(disposed);
+        }
+
+        [Fact]
         public void PopUpsShowTheirViewsAndCloseFromTheirCloseButton()
         {
             var pre = new PreConversionPopUp();
