@@ -15,8 +15,8 @@ namespace Uploader
                     string newConvertTo = args[0];
                     string filepath = args[1];
 
-                    // A temporary job key, needed because the server file id exists only after
-                    // upload.
+                    // The job's key: a temporary one, needed because the server file id exists
+                    // only after upload, and the server file id once it has replaced it.
                     string ticketId = Guid.NewGuid().ToString();
 
                     try
@@ -37,6 +37,7 @@ namespace Uploader
                             // Later calls find the job by the server file id, so the temporary
                             // ticket id must be replaced before any of them run.
                             ConversionsController.ReplaceTempoaryId(ticketId, fileIdResponse.value);
+                            ticketId = fileIdResponse.value;
                             Response<string> conversionResponse = ApiController.ConvertFile(fileIdResponse.value, newConvertTo);
 
                             if (conversionResponse.message == Messages.OK && newConvertTo == "2UPLOAD")
