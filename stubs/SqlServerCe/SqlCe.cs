@@ -1,5 +1,6 @@
 // Stand-in for SQL Server Compact (System.Data.SqlServerCe), which can't be had off Windows: only
 // the members that the controllers call, handing the work on to SQLite through Mono.Data.Sqlite.
+using System.Collections.Generic;
 using Mono.Data.Sqlite;
 
 namespace System.Data.SqlServerCe
@@ -7,6 +8,8 @@ namespace System.Data.SqlServerCe
     public class SqlCeConnection
     {
         internal readonly SqliteConnection connection;
+        // the commands and readers made on this connection, let go with it
+        internal readonly List<IDisposable> opened = new List<IDisposable>();
 
         public SqlCeConnection(string connectionString)
         {
@@ -20,8 +23,13 @@ namespace System.Data.SqlServerCe
             connection.Open();
         }
 
+        // As under SQL Server Compact, closing the connection closes its readers and commands, so
+        // that the database file is let go at once.
         public void Close()
         {
+            for (int i = opened.Count - 1; i >= 0; i--)
+                opened[i].Dispose();
+            opened.Clear();
             connection.Close();
         }
     }
@@ -29,10 +37,16 @@ namespace System.Data.SqlServerCe
     public class SqlCeCommand
     {
         private readonly SqliteCommand command = new SqliteCommand();
+        private SqlCeConnection connection;
 
         public SqlCeConnection Connection
         {
-            set { command.Connection = value.connection; }
+            set
+            {
+                connection = value;
+                command.Connection = value.connection;
+                value.opened.Add(command);
+            }
         }
 
         public string CommandText
@@ -62,7 +76,9 @@ namespace System.Data.SqlServerCe
 
         public SqlCeDataReader ExecuteReader()
         {
-            return new SqlCeDataReader(command.ExecuteReader());
+            var reader = command.ExecuteReader();
+            connection.opened.Add(reader);
+            return new SqlCeDataReader(reader);
         }
     }
 

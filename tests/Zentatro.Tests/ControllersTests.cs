@@ -1,4 +1,7 @@
+using System;
+using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using Controllers;
 using Xunit;
 
@@ -79,19 +82,34 @@ namespace Zentatro.Tests
             Assert.Equal(2, ConversionsController.DemoConversionRequestsCount());
         }
 
-        [Fact]
-        public void AccountIsReadFromItsRowAndAnOpenReaderBlocksNoWrite()
+        // the descriptors that this process holds open on the test folder's database
+        static int OpenOnDatabase()
         {
+            var info = new ProcessStartInfo("ls", "-l /proc/" + Process.GetCurrentProcess().Id + "/fd");
+            info.UseShellExecute = false;
+            info.RedirectStandardOutput = true;
+            var process = Process.Start(info);
+            string output = process.StandardOutput.ReadToEnd();
+            process.WaitForExit();
+            return output.Split('\n').Count(line => line.Contains(SettingsController.GetDataSource()));
+        }
+
+        [Fact]
+        public void AccountIsReadFromItsRowAndEachReadLetsTheDatabaseGo()
+        {
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
             Assert.False(AuthenticationController.IsAuthenticated());
             Assert.False(AuthenticationController.IsSubscribed());
             Helpers.Sql("insert into Account (token, email, name, type, demoConversionCount) values ('t', 'a@zentatro.example', NULL, 'Subscribed', '0')");
+            int open = OpenOnDatabase();
 
-            // these readers are left open, as the controllers leave them
             Assert.Equal("t", AuthenticationController.GetUserToken());
             Assert.Equal("a@zentatro.example", AuthenticationController.GetUserEmail());
             Assert.Null(AuthenticationController.GetUserName());
             Assert.True(AuthenticationController.IsSubscribed());
             Assert.True(AuthenticationController.IsAuthenticated());
+            Assert.InRange(OpenOnDatabase(), 0, open);
 
             Assert.Empty(AuthenticationController.LoadAutoCompleteCollection());
             Assert.True(AuthenticationController.StoreToAutoCompleteCollection("a@zentatro.example"));

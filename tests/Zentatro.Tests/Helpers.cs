@@ -139,9 +139,6 @@ namespace Zentatro.Tests
 
         public Service()
         {
-            // ApiController leaves each upload's response open, which holds one of the two
-            // connections a host gets; a test process uploads many times, a program once.
-            System.Net.ServicePointManager.DefaultConnectionLimit = 100;
             var port = new Uri(SettingsController.GetApiUrl()).Port;
             var info = new ProcessStartInfo("python3", "\"" + Path.Combine(Helpers.Root, "stubs", "service", "server.py") + "\" " + port);
             info.UseShellExecute = false;

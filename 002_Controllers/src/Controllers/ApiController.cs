@@ -31,7 +31,7 @@ namespace Controllers
                 WebClient apiClient = new WebClient();
                 byte[] response = apiClient.UploadValues(SettingsController.GetApiUrl() + @"/authenticate", "POST", data);
 
-                var responseJson = JsonMapper.ToObject(Encoding.Default.GetString(response));
+                var responseJson = JsonMapper.ToObject(Encoding.UTF8.GetString(response));
 
                 int responseStatus = (int)responseJson["status"];
                 
@@ -334,7 +334,10 @@ namespace Controllers
             Stream stream = webResponse.GetResponseStream();
             StreamReader reader = new StreamReader(stream);
             // Returns the raw body text for the caller to parse as JSON.
-            return reader.ReadToEnd();
+            string body = reader.ReadToEnd();
+            reader.Close();
+            webResponse.Close();
+            return body;
         }
     }
 }

@@ -91,6 +91,7 @@ namespace Controllers
                 authProcess.StartInfo.FileName = Path.Combine(SettingsController.GetCurrentPath(), "Authenticator.exe");
                 authProcess.Start();
                 authProcess.WaitForExit();
+                authProcess.Close();
 
                 return IsAuthenticated();
             }
@@ -162,9 +163,15 @@ namespace Controllers
                 // execute the command and read the token
                 var response = command.ExecuteReader();
                 // Only the first row is read; with no row the result is null.
+                string token;
                 if (response.Read())
-                    return response.GetString(0);
-                else return null;
+                    token = response.GetString(0);
+                else token = null;
+
+                // close the reader and the connection
+                response.Close();
+                conn.Close();
+                return token;
             }
             catch (Exception ex)
             {
@@ -189,11 +196,16 @@ namespace Controllers
 
                 // execute the command and read the name
                 var response = command.ExecuteReader();
-                // Name is stored as NULL at sign-in, so reading it fails and returns null until a
-                // value is set.
-                if(response.Read())
-                    return response.GetString(0);
-                else return null;
+                // Name is stored as NULL at sign-in, so it reads as null until a value is set.
+                string name;
+                if(response.Read() && !response.IsDBNull(0))
+                    name = response.GetString(0);
+                else name = null;
+
+                // close the reader and the connection
+                response.Close();
+                conn.Close();
+                return name;
             }
             catch (Exception ex)
             {
@@ -218,9 +230,15 @@ namespace Controllers
 
                 // execute the command and read the email
                 var response = command.ExecuteReader();
+                string email;
                 if (response.Read())
-                    return response.GetString(0);
-                else return null;
+                    email = response.GetString(0);
+                else email = null;
+
+                // close the reader and the connection
+                response.Close();
+                conn.Close();
+                return email;
             }
             catch (Exception ex)
             {
@@ -247,9 +265,15 @@ namespace Controllers
                 var response = command.ExecuteReader();
                 // Only an exact match with User.Subscribed counts; no row or a failed read means
                 // not subscribed.
+                bool subscribed;
                 if (response.Read())
-                    return response.GetString(0) == User.Subscribed;
-                else return false;
+                    subscribed = response.GetString(0) == User.Subscribed;
+                else subscribed = false;
+
+                // close the reader and the connection
+                response.Close();
+                conn.Close();
+                return subscribed;
             }
             catch (Exception ex)
             {

@@ -92,10 +92,14 @@ namespace Controllers
 
                     SqlCeDataReader reader = command.ExecuteReader();
 
-                    // The result of Read is not checked. If no row has this id, the first IsDBNull
-                    // throws, the method returns false, and the Loaded fields keep their earlier
-                    // values.
-                    reader.Read();
+                    // If no row has this id, the method returns false, and the Loaded fields keep
+                    // their earlier values.
+                    if (!reader.Read())
+                    {
+                        reader.Close();
+                        connection.Close();
+                        return false;
+                    }
                     
                     // Each column may be NULL, for example convertedPath until a job is retrieved
                     // with a path, so each field is set to null rather than left stale.
