@@ -336,7 +336,7 @@ namespace Zentatro
                 }
                 catch (Exception)
                 {
-                    MessageBox.Show("Unable to start your browser", "Please copy this link in your browser: " + SettingsController.GetHomePageUrl(null));
+                    MessageBox.Show("Please copy this link in your browser: " + SettingsController.GetHomePageUrl(null), "Unable to start your browser");
                 }
             }
         }
@@ -444,7 +444,7 @@ namespace Zentatro
                 }
                 catch (Exception)
                 {
-                    MessageBox.Show("Unable to start your browser", "Please copy this link in your browser: " + SettingsController.GetUpgradeUrl(null));
+                    MessageBox.Show("Please copy this link in your browser: " + SettingsController.GetUpgradeUrl(null), "Unable to start your browser");
                 }
             }
         }
@@ -466,7 +466,7 @@ namespace Zentatro
                 }
                 catch (Exception)
                 {
-                    MessageBox.Show("Unable to start your email", "Please email to support@zentatro.example");
+                    MessageBox.Show("Please email to support@zentatro.example", "Unable to start your email");
                 }
             }
         }
@@ -553,7 +553,7 @@ namespace Zentatro
             {
                 
                 if(!ConversionsController.LoadConversion(path)){
-                    return;
+                    continue;
                 }
            
                 Response<ConversionStatus> statusResponse = ApiController.GetConversionStatus(AuthenticationController.GetUserToken(), path, ConversionsController.LoadedConversionType);
@@ -613,7 +613,7 @@ namespace Zentatro
             {
                 try{ 
                     if (!ConversionsController.LoadConversion(path)){
-                        return;
+                        continue;
                     }
                     
                     FireBalloon("PresentWindow", "\"" + SettingsController.GetTruncatedName(Path.GetFileName(ConversionsController.LoadedOriginalPath), 30) + "\" is being processed.","The result will be downloaded to the same location soon.", 7);
@@ -640,7 +640,7 @@ namespace Zentatro
                 {
                     if (!ConversionsController.LoadConversion(path))
                     {
-                        return;
+                        continue;
                     }
 
                     ConversionsController.MarkConversionAsProcessed(path);
@@ -705,7 +705,7 @@ namespace Zentatro
                 try{ 
                     if (!ConversionsController.LoadConversion(path))
                     {
-                        return;
+                        continue;
                     }
                     
                     String fileToPresent = ConversionsController.LoadedMessage == Messages.ConversionSucceeded ? Path.GetFileName(ConversionsController.LoadedConvertedPath) : Path.GetFileName(ConversionsController.LoadedOriginalPath);
@@ -738,7 +738,7 @@ namespace Zentatro
                 {
                     if (!ConversionsController.LoadConversion(path))
                     {
-                        return;
+                        continue;
                     }
 
                     String fileToPresent = Path.GetFileName(ConversionsController.LoadedOriginalPath);
@@ -1003,7 +1003,7 @@ namespace Zentatro
                 }
                 catch (Exception)
                 {
-                    MessageBox.Show("Unable to start your browser", "Please copy this link in your browser: " + SettingsController.GetUpgradeUrl(null));
+                    MessageBox.Show("Please copy this link in your browser: " + SettingsController.GetUpgradeUrl(null), "Unable to start your browser");
                 }
                 
             }
@@ -1023,7 +1023,7 @@ namespace Zentatro
                 }
                 catch (Exception)
                 {
-                    MessageBox.Show("Unable to start your email", "Please email to support@zentatro.example");
+                    MessageBox.Show("Please email to support@zentatro.example", "Unable to start your email");
                 }
             }
         }
@@ -1067,6 +1067,10 @@ namespace Zentatro
                 else if (action == "SignIn")
                 {
                     ZentatroNotifyIcon.BalloonTipClicked += BallonAction_SignIn;
+                }
+                else if (action == "ContactSupport")
+                {
+                    ZentatroNotifyIcon.BalloonTipClicked += BallonAction_ContactSupport;
                 }
 
                 
@@ -1156,7 +1160,7 @@ namespace Zentatro
                 }
                 catch(Exception)
                 {
-                    MessageBox.Show("Unable to start your browser", "Please copy this link in your browser: " + SettingsController.GetUpgradeUrl(null));
+                    MessageBox.Show("Please copy this link in your browser: " + SettingsController.GetUpgradeUrl(null), "Unable to start your browser");
                 }
             }
         }
@@ -1175,7 +1179,7 @@ namespace Zentatro
                 }
                 catch (Exception)
                 {
-                    MessageBox.Show("Unable to start your email", "Please email to support@zentatro.example");
+                    MessageBox.Show("Please email to support@zentatro.example", "Unable to start your email");
                 }
             }
         }

@@ -363,7 +363,7 @@ namespace Zentatro
                 }
                 catch (Exception other)
                 {
-                    MessageBox.Show("Unable to start your email", "Please email to support@zentatro.example");
+                    MessageBox.Show("Please email to support@zentatro.example", "Unable to start your email");
                 }
             }
         }
@@ -495,10 +495,10 @@ namespace Zentatro
             foreach (var conversionId in conversionsIds)
             {
                 // The Loaded* properties describe only the last successful LoadConversion, so
-                // every read of them must follow its own load. A failed load ends the whole pass,
-                // not just this id; the remaining ids wait for the next timer tick.
+                // every read of them must follow its own load. A failed load skips only this id;
+                // it is tried again on the next timer tick.
                 if (!ConversionsController.LoadConversion(conversionId))
-                    return;
+                    continue;
                 // Upload-only items are not polled here.
                 if (ConversionsController.LoadedConversionType == "2UPLOAD")
                     continue;
@@ -570,7 +570,7 @@ namespace Zentatro
                 try
                 {
                     if (!ConversionsController.LoadConversion(conversionId))
-                        return;
+                        continue;
 
                     // Upload-only items get their own wording and are never counted against the
                     // demo limit.
@@ -644,7 +644,7 @@ namespace Zentatro
                 try
                 {
                     if (!ConversionsController.LoadConversion(conversionId))
-                        return;
+                        continue;
 
                     // Marked as processed before any notice is shown, so an exception later in
                     // this loop body does not bring the same id back on the next run.
@@ -728,7 +728,7 @@ namespace Zentatro
                 try
                 {
                     if (!ConversionsController.LoadConversion(conversionId))
-                        return;
+                        continue;
                     
                     // Upload-only items are kept out of the conversions list.
                     if (ConversionsController.LoadedConversionType == "2UPLOAD")
@@ -759,7 +759,7 @@ namespace Zentatro
                 try
                 {
                     if (!ConversionsController.LoadConversion(conversionId))
-                        return;
+                        continue;
 
                     if (ConversionsController.LoadedConversionType == "2UPLOAD")
                         continue;
@@ -1078,7 +1078,7 @@ namespace Zentatro
                 }
                 catch (Exception other)
                 {
-                    MessageBox.Show("Unable to start your email", "Please email to support@zentatro.example");
+                    MessageBox.Show("Please email to support@zentatro.example", "Unable to start your email");
                 }
             }
         }
@@ -1238,7 +1238,7 @@ namespace Zentatro
                 }
                 catch (Exception other)
                 {
-                    MessageBox.Show("Unable to start your email", "Please email to support@zentatro.example");
+                    MessageBox.Show("Please email to support@zentatro.example", "Unable to start your email");
                 }
             }
         }

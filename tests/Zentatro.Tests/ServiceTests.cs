@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using Controllers;
 using Xunit;
 
@@ -73,6 +74,29 @@ namespace Zentatro.Tests
             Assert.Equal(Helpers.TextPdf, File.ReadAllText(ConversionsController.LoadedConvertedPath));
             // the upload is deleted once it is retrieved
             Assert.Equal(Messages.InvalidParametars, ApiController.DeleteFile(AuthenticationController.GetUserToken(), id).message);
+        }
+
+        [Fact]
+        public void PollingKeepsItsOwnJobWhileAnotherThreadLoadsANewOne()
+        {
+            SignIn();
+            var original = Helpers.NewFile("report.pdf", Helpers.TextPdf);
+            var id = ApiController.UploadFile(original).value;
+            Assert.Equal(Messages.OK, ApiController.ConvertFile(id, "2DOCX").message);
+            ConversionsController.CreateJob(id, original, "2DOCX", Messages.OK, ConversionsController.StageInProcess);
+            ConversionsController.CreateJob("new", "/docs/new.pdf", "2XLSX", Messages.OK, ConversionsController.StageUploading);
+
+            using (var form = new RecentConversions())
+            {
+                // the worker polls on its own thread while the window's timer loads the new job
+                var worker = new Thread(() => { Poll(form); Poll(form); });
+                worker.Start();
+                while (worker.IsAlive)
+                    ConversionsController.LoadConversion("new");
+            }
+            ConversionsController.LoadConversion(id);
+            Assert.Equal(Messages.ConversionSucceeded, ConversionsController.LoadedMessage);
+            Assert.Equal(Path.ChangeExtension(original, "docx"), ConversionsController.LoadedConvertedPath);
         }
 
         [Fact]

@@ -27,12 +27,18 @@ namespace Controllers
 
         /// <summary>
         /// LoadConversion returns its result through these fields, so read them only after it
-        /// returns true. A later call overwrites all five together.
+        /// returns true. A later call overwrites all five together. Each thread has its own, so a
+        /// load on another thread never changes what this one reads.
         /// </summary>
+        [ThreadStatic]
         public static string LoadedOriginalPath = null;
+        [ThreadStatic]
         public static string LoadedConversionType = null;
+        [ThreadStatic]
         public static string LoadedConvertedPath = null;
+        [ThreadStatic]
         public static string LoadedMessage = null;
+        [ThreadStatic]
         public static string LoadedStage = null;
 
         /// <summary>
