@@ -21,7 +21,7 @@ from http.server import BaseHTTPRequestHandler, ThreadingHTTPServer
 from urllib.parse import parse_qs
 
 HERE = os.path.dirname(os.path.abspath(__file__))
-with open(os.path.join(HERE, '..', '..', '002_Controllers', 'src', 'Controllers', 'Messages.cs')) as f:
+with open(os.path.join(HERE, '..', '..', 'Controllers', 'src', 'Controllers', 'Messages.cs')) as f:
     CODE = {name: int(code) for code, name in re.findall(r'\{ (\d+), (\w+) \}', f.read())}
 with open(os.path.join(HERE, 'accounts.json')) as f:
     ACCOUNTS = {account['username']: account for account in json.load(f)}
