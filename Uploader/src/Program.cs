@@ -12,7 +12,7 @@ namespace Uploader
             {
                 if (AuthenticationController.IsAuthenticated() || AuthenticationController.SignIn())
                 {
-                    string newConvertTo = args[0];
+                    string conversionType = args[0];
                     string filepath = args[1];
 
                     // The job's key: a temporary one, needed because the server file id exists
@@ -29,7 +29,7 @@ namespace Uploader
                         }
                         catch (Exception) { }
 
-                        ConversionsController.CreateJob(ticketId, filepath, newConvertTo, Messages.OK, ConversionsController.StageUploading);
+                        ConversionsController.CreateJob(ticketId, filepath, conversionType, Messages.OK, ConversionsController.StageUploading);
                         Response<string> fileIdResponse = ApiController.UploadFile(filepath);
 
                         if (fileIdResponse.message == Messages.OK)
@@ -38,9 +38,9 @@ namespace Uploader
                             // ticket id must be replaced before any of them run.
                             ConversionsController.ReplaceTempoaryId(ticketId, fileIdResponse.value);
                             ticketId = fileIdResponse.value;
-                            Response<string> conversionResponse = ApiController.ConvertFile(fileIdResponse.value, newConvertTo);
+                            Response<string> conversionResponse = ApiController.ConvertFile(fileIdResponse.value, conversionType);
 
-                            if (conversionResponse.message == Messages.OK && newConvertTo == "2UPLOAD")
+                            if (conversionResponse.message == Messages.OK && conversionType == "2UPLOAD")
                             {
                                 // An upload-only job is done once the service has accepted it.
                                 ConversionsController.MarkConversionAsRetrieved(fileIdResponse.value, Messages.OK);

@@ -18,14 +18,14 @@ namespace Zentatro
         {
             InitializeComponent();
             TopMost = true;
-            Random rnd = new Random();
-            Random fileSeed = new Random(rnd.Next());
-            int progSeed = fileSeed.Next(1, 11);
-            if (progSeed < 5) // 40%
+            Random seed = new Random();
+            Random random = new Random(seed.Next());
+            int draw = random.Next(1, 11);
+            if (draw < 5) // 40%
             {
                 pictureBoxOCR.Visible = true;
             }
-            else if (progSeed < 8) // 30%
+            else if (draw < 8) // 30%
             {
                 pictureBoxSpeed.Visible = true;
             }

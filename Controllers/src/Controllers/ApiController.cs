@@ -272,7 +272,7 @@ namespace Controllers
         /// Builds the multipart body by hand: one part per nvc entry, then the file part, then the
         /// closing boundary.
         /// </summary>
-        private static string HttpUploadFile(string url, string file, string paramName, string contentType, NameValueCollection nvc, bool userGuid = true)
+        private static string HttpUploadFile(string url, string file, string paramName, string contentType, NameValueCollection nvc, bool useGuid = true)
         {
             // The boundary is the current tick count in hex behind a dash prefix, giving a value
             // unlikely to appear inside the file bytes.
@@ -304,10 +304,10 @@ namespace Controllers
             requestStream.Write(boundarybytes, 0, boundarybytes.Length);
 
             string headerTemplate = "Content-Disposition: form-data; name=\"{0}\"; filename=\"{1}\"\r\nContent-Type: {2}\r\n\r\n";
-            // With userGuid the server sees a fresh GUID plus the original extension, e.g.
+            // With useGuid the server sees a fresh GUID plus the original extension, e.g.
             // "C:\docs\a.pdf" becomes "<guid>.pdf". Otherwise the path string is sent exactly as
             // given.
-            string header = string.Format(headerTemplate, paramName, userGuid ? Guid.NewGuid().ToString() + Path.GetExtension(file) : file, contentType);
+            string header = string.Format(headerTemplate, paramName, useGuid ? Guid.NewGuid().ToString() + Path.GetExtension(file) : file, contentType);
             byte[] headerbytes = System.Text.Encoding.UTF8.GetBytes(header);
             requestStream.Write(headerbytes, 0, headerbytes.Length);
 
