@@ -542,21 +542,21 @@ namespace Zentatro
         void RetrieveConversions(object sender, DoWorkEventArgs e)
         {
 
-            List<String> paths = ConversionsController.GetConversions(ConversionsController.StageInProcess);
+            List<String> conversionsIds = ConversionsController.GetConversions(ConversionsController.StageInProcess);
 
-            if (paths == null)
+            if (conversionsIds == null)
             {
                 return;
             }
 
-            foreach (String path in paths)
+            foreach (String conversionId in conversionsIds)
             {
                 
-                if(!ConversionsController.LoadConversion(path)){
+                if(!ConversionsController.LoadConversion(conversionId)){
                     continue;
                 }
            
-                Response<ConversionStatus> statusResponse = ApiController.GetConversionStatus(AuthenticationController.GetUserToken(), path, ConversionsController.LoadedConversionType);
+                Response<ConversionStatus> statusResponse = ApiController.GetConversionStatus(AuthenticationController.GetUserToken(), conversionId, ConversionsController.LoadedConversionType);
                 
                 try
                 {
@@ -573,24 +573,24 @@ namespace Zentatro
 
                                 if(fileDownloadResponse.message == Messages.OK)
                                 {
-                                    ConversionsController.MarkConversionAsRetrieved(path, Messages.ConversionSucceeded, newPath);
+                                    ConversionsController.MarkConversionAsRetrieved(conversionId, Messages.ConversionSucceeded, newPath);
                                 }
                                 else
                                 {
-                                    ConversionsController.MarkConversionAsRetrieved(path, Messages.LocalApplicationError, Path.Combine(Path.GetDirectoryName(ConversionsController.LoadedOriginalPath), Path.GetFileNameWithoutExtension(ConversionsController.LoadedOriginalPath) + "." + statusResponse.value.extension));
+                                    ConversionsController.MarkConversionAsRetrieved(conversionId, Messages.LocalApplicationError, Path.Combine(Path.GetDirectoryName(ConversionsController.LoadedOriginalPath), Path.GetFileNameWithoutExtension(ConversionsController.LoadedOriginalPath) + "." + statusResponse.value.extension));
                                 }
                             }
                             else
                             {
-                                ConversionsController.MarkConversionAsRetrieved(path, statusResponse.value.conversionStatus);
+                                ConversionsController.MarkConversionAsRetrieved(conversionId, statusResponse.value.conversionStatus);
                             }
 
-                            ApiController.DeleteFile(AuthenticationController.GetUserToken(), path);
+                            ApiController.DeleteFile(AuthenticationController.GetUserToken(), conversionId);
                         }                    
                     }
                     else if (statusResponse.message == Messages.InvalidParametars)
                     {
-                        ConversionsController.MarkConversionAsRetrieved(path, Messages.InvalidParametars);
+                        ConversionsController.MarkConversionAsRetrieved(conversionId, Messages.InvalidParametars);
                     }
                 }
                 catch (Exception) {}
@@ -602,22 +602,22 @@ namespace Zentatro
 
         void RefreshNewConversions(object sender, EventArgs e)
         {
-            List<String> paths = ConversionsController.GetConversions(ConversionsController.StageUploading);
+            List<String> conversionsIds = ConversionsController.GetConversions(ConversionsController.StageUploading);
 
-            if (paths == null)
+            if (conversionsIds == null)
             {
                 return;
             }
 
-            foreach (String path in paths)
+            foreach (String conversionId in conversionsIds)
             {
                 try{ 
-                    if (!ConversionsController.LoadConversion(path)){
+                    if (!ConversionsController.LoadConversion(conversionId)){
                         continue;
                     }
                     
                     FireBalloon("PresentWindow", "\"" + SettingsController.GetTruncatedName(Path.GetFileName(ConversionsController.LoadedOriginalPath), 30) + "\" is being processed.","The result will be downloaded to the same location soon.", 7);
-                    ConversionsController.MarkConversionAsToProcess(path);
+                    ConversionsController.MarkConversionAsToProcess(conversionId);
                     ReloadConversionsList();
                 }
                 catch (Exception){}
@@ -627,23 +627,23 @@ namespace Zentatro
 
         void RefreshRetrievedConversions(object sender, RunWorkerCompletedEventArgs e)
         {
-            List<String> paths = ConversionsController.GetConversions(ConversionsController.StageRetrieved);
+            List<String> conversionsIds = ConversionsController.GetConversions(ConversionsController.StageRetrieved);
 
-            if (paths == null)
+            if (conversionsIds == null)
             {
                 return;
             }
 
-            foreach (String path in paths)
+            foreach (String conversionId in conversionsIds)
             {
                 try
                 {
-                    if (!ConversionsController.LoadConversion(path))
+                    if (!ConversionsController.LoadConversion(conversionId))
                     {
                         continue;
                     }
 
-                    ConversionsController.MarkConversionAsProcessed(path);
+                    ConversionsController.MarkConversionAsProcessed(conversionId);
 
                     String fileToPresent = ConversionsController.LoadedMessage == Messages.ConversionSucceeded ? Path.GetFileName(ConversionsController.LoadedConvertedPath) : Path.GetFileName(ConversionsController.LoadedOriginalPath);
 
@@ -692,18 +692,18 @@ namespace Zentatro
 
         void LoadProcessedConversions()
         {
-            List<String> paths = ConversionsController.GetConversions(ConversionsController.StageProcessed);
+            List<String> conversionsIds = ConversionsController.GetConversions(ConversionsController.StageProcessed);
 
-            if (paths == null)
+            if (conversionsIds == null)
             {
                 return;
             }
 
-            foreach (String path in paths)
+            foreach (String conversionId in conversionsIds)
             {
 
                 try{ 
-                    if (!ConversionsController.LoadConversion(path))
+                    if (!ConversionsController.LoadConversion(conversionId))
                     {
                         continue;
                     }
@@ -725,18 +725,18 @@ namespace Zentatro
 
         void LoadProcessingConversions()
         {
-            List<String> paths = ConversionsController.GetActiveConversions();
+            List<String> conversionsIds = ConversionsController.GetActiveConversions();
 
-            if (paths == null)
+            if (conversionsIds == null)
             {
                 return;
             }
 
-            foreach (String path in paths)
+            foreach (String conversionId in conversionsIds)
             {
                 try
                 {
-                    if (!ConversionsController.LoadConversion(path))
+                    if (!ConversionsController.LoadConversion(conversionId))
                     {
                         continue;
                     }
@@ -1086,7 +1086,7 @@ namespace Zentatro
 
         }
 
-        private void button1_Click(object sender, EventArgs e)
+        private void buttonClear_Click(object sender, EventArgs e)
         {
             ConversionsController.ClearConversions(ConversionsController.StageProcessed);
             ReloadConversionsList();

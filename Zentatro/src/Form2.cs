@@ -23,9 +23,9 @@ namespace Zentatro
         private int conversionsLeft;
 
         private IContainer components = null;
-        private PictureBox pictureBox1;
+        private PictureBox pictureBoxBackground;
         private PictureBox pictureBoxUpgradeButton;
-        private PictureBox pictureBox2;
+        private PictureBox pictureBoxClose;
         private Label labelYouHave;
         private Label labelConversionsLeftFor;
         private Label labelUpgradeForUnlimited;
@@ -130,7 +130,7 @@ namespace Zentatro
         {
 
         }
-        private void pictureBox1_Click(object sender, EventArgs e)
+        private void pictureBoxBackground_Click(object sender, EventArgs e)
         {
 
         }
@@ -145,19 +145,19 @@ namespace Zentatro
             Cursor = Cursors.Default;
         }
 
-        private void pictureBox2_Click(object sender, EventArgs e)
+        private void pictureBoxClose_Click(object sender, EventArgs e)
         {
             // Hide runs before Close so the notice vanishes at once even if closing takes longer.
             Hide();
             Close();
         }
 
-        private void pictureBox2_MouseEnter(object sender, EventArgs e)
+        private void pictureBoxClose_MouseEnter(object sender, EventArgs e)
         {
             Cursor = Cursors.Hand;
         }
 
-        private void pictureBox2_MouseLeave(object sender, EventArgs e)
+        private void pictureBoxClose_MouseLeave(object sender, EventArgs e)
         {
             Cursor = Cursors.Default;
         }
@@ -227,15 +227,15 @@ namespace Zentatro
             this.labelConversionsLeft = new Label();
             this.labelFileHasbennConverted = new Label();
             this.labelNoConversionsLeft = new Label();
-            this.pictureBox2 = new PictureBox();
+            this.pictureBoxClose = new PictureBox();
             this.pictureBoxUpgradeButton = new PictureBox();
-            this.pictureBox1 = new PictureBox();
+            this.pictureBoxBackground = new PictureBox();
             this.labelUpgradeForOCR = new Label();
             this.labelNoMoreConversionsSuggestion = new Label();
             this.labelNoMoreConversionsInfo = new Label();
-            ((ISupportInitialize)(this.pictureBox2)).BeginInit();
+            ((ISupportInitialize)(this.pictureBoxClose)).BeginInit();
             ((ISupportInitialize)(this.pictureBoxUpgradeButton)).BeginInit();
-            ((ISupportInitialize)(this.pictureBox1)).BeginInit();
+            ((ISupportInitialize)(this.pictureBoxBackground)).BeginInit();
             this.SuspendLayout();
             // 
             // labelYouHave
@@ -318,17 +318,17 @@ namespace Zentatro
             this.labelNoConversionsLeft.Text = "You have no conversions left for this\r\nweek.  Upgrade your account to get\r\nunlimited conversions and OCR.";
             this.labelNoConversionsLeft.Visible = false;
             // 
-            // pictureBox2
+            // pictureBoxClose
             // 
-            this.pictureBox2.Image = Resources.close;
-            this.pictureBox2.Location = new Point(713, 3);
-            this.pictureBox2.Name = "pictureBox2";
-            this.pictureBox2.Size = new Size(24, 24);
-            this.pictureBox2.TabIndex = 3;
-            this.pictureBox2.TabStop = false;
-            this.pictureBox2.Click += new EventHandler(this.pictureBox2_Click);
-            this.pictureBox2.MouseEnter += new EventHandler(this.pictureBox2_MouseEnter);
-            this.pictureBox2.MouseLeave += new EventHandler(this.pictureBox2_MouseLeave);
+            this.pictureBoxClose.Image = Resources.close;
+            this.pictureBoxClose.Location = new Point(713, 3);
+            this.pictureBoxClose.Name = "pictureBoxClose";
+            this.pictureBoxClose.Size = new Size(24, 24);
+            this.pictureBoxClose.TabIndex = 3;
+            this.pictureBoxClose.TabStop = false;
+            this.pictureBoxClose.Click += new EventHandler(this.pictureBoxClose_Click);
+            this.pictureBoxClose.MouseEnter += new EventHandler(this.pictureBoxClose_MouseEnter);
+            this.pictureBoxClose.MouseLeave += new EventHandler(this.pictureBoxClose_MouseLeave);
             // 
             // pictureBoxUpgradeButton
             // 
@@ -342,16 +342,16 @@ namespace Zentatro
             this.pictureBoxUpgradeButton.MouseEnter += new EventHandler(this.pictureBoxUpgradeButton_MouseEnter);
             this.pictureBoxUpgradeButton.MouseLeave += new EventHandler(this.pictureBoxUpgradeButton_MouseLeave);
             // 
-            // pictureBox1
+            // pictureBoxBackground
             // 
-            this.pictureBox1.Image = Resources.zentatro_pop_up2;
-            this.pictureBox1.Location = new Point(0, 0);
-            this.pictureBox1.Name = "pictureBox1";
-            this.pictureBox1.Size = new Size(740, 150);
-            this.pictureBox1.SizeMode = PictureBoxSizeMode.CenterImage;
-            this.pictureBox1.TabIndex = 0;
-            this.pictureBox1.TabStop = false;
-            this.pictureBox1.Click += new EventHandler(this.pictureBox1_Click);
+            this.pictureBoxBackground.Image = Resources.zentatro_pop_up2;
+            this.pictureBoxBackground.Location = new Point(0, 0);
+            this.pictureBoxBackground.Name = "pictureBoxBackground";
+            this.pictureBoxBackground.Size = new Size(740, 150);
+            this.pictureBoxBackground.SizeMode = PictureBoxSizeMode.CenterImage;
+            this.pictureBoxBackground.TabIndex = 0;
+            this.pictureBoxBackground.TabStop = false;
+            this.pictureBoxBackground.Click += new EventHandler(this.pictureBoxBackground_Click);
             // 
             // labelUpgradeForOCR
             // 
@@ -406,10 +406,10 @@ namespace Zentatro
             this.Controls.Add(this.labelUpgradeForUnlimited);
             this.Controls.Add(this.labelConversionsLeftFor);
             this.Controls.Add(this.labelYouHave);
-            this.Controls.Add(this.pictureBox2);
+            this.Controls.Add(this.pictureBoxClose);
             this.Controls.Add(this.pictureBoxUpgradeButton);
             this.Controls.Add(this.labelConversionsLeft);
-            this.Controls.Add(this.pictureBox1);
+            this.Controls.Add(this.pictureBoxBackground);
             this.FormBorderStyle = FormBorderStyle.None;
             this.MaximizeBox = false;
             this.MinimizeBox = false;
@@ -419,9 +419,9 @@ namespace Zentatro
             this.StartPosition = FormStartPosition.Manual;
             this.Text = "Form2";
             this.Load += new EventHandler(this.Form2_Load);
-            ((ISupportInitialize)(this.pictureBox2)).EndInit();
+            ((ISupportInitialize)(this.pictureBoxClose)).EndInit();
             ((ISupportInitialize)(this.pictureBoxUpgradeButton)).EndInit();
-            ((ISupportInitialize)(this.pictureBox1)).EndInit();
+            ((ISupportInitialize)(this.pictureBoxBackground)).EndInit();
             this.ResumeLayout(false);
             this.PerformLayout();
         }

@@ -20,11 +20,11 @@ namespace Zentatro
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(RecentConversions));
             this.ZentatroNotifyIcon = new System.Windows.Forms.NotifyIcon(this.components);
             this.conversionsUiList = new System.Windows.Forms.ListView();
-            this.pictureBox1 = new System.Windows.Forms.PictureBox();
-            this.button1 = new System.Windows.Forms.Button();
+            this.pictureBoxLogo = new System.Windows.Forms.PictureBox();
+            this.buttonClear = new System.Windows.Forms.Button();
             this.labelUpgradeAccount = new System.Windows.Forms.LinkLabel();
             this.labelContactSupport = new System.Windows.Forms.LinkLabel();
-            ((System.ComponentModel.ISupportInitialize)(this.pictureBox1)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.pictureBoxLogo)).BeginInit();
             this.SuspendLayout();
             // 
             // ZentatroNotifyIcon
@@ -38,7 +38,7 @@ namespace Zentatro
             this.ZentatroNotifyIcon.Click += new System.EventHandler(this.ZentatroNotifyIcon_Click);
             this.ZentatroNotifyIcon.DoubleClick += new System.EventHandler(this.ZentatroNotifyIcon_DoubleClick);
             this.ZentatroNotifyIcon.MouseClick += new System.Windows.Forms.MouseEventHandler(this.ZentatroNotifyIcon_MouseClick);
-            this.ZentatroNotifyIcon.MouseDoubleClick += new System.Windows.Forms.MouseEventHandler(this.ZentatroNotifyIcon_MouseDoubleClick_1);
+            this.ZentatroNotifyIcon.MouseDoubleClick += new System.Windows.Forms.MouseEventHandler(this.ZentatroNotifyIcon_MouseDoubleClick);
             this.ZentatroNotifyIcon.MouseDown += new System.Windows.Forms.MouseEventHandler(this.ZentatroNotifyIcon_MouseDown);
             this.ZentatroNotifyIcon.MouseMove += new System.Windows.Forms.MouseEventHandler(this.ZentatroNotifyIcon_MouseMove);
             this.ZentatroNotifyIcon.MouseUp += new System.Windows.Forms.MouseEventHandler(this.ZentatroNotifyIcon_MouseUp);
@@ -68,27 +68,27 @@ namespace Zentatro
             this.conversionsUiList.MouseClick += new System.Windows.Forms.MouseEventHandler(this.conversionsUiList_MouseClick);
             this.conversionsUiList.MouseDoubleClick += new System.Windows.Forms.MouseEventHandler(this.conversionsUiList_MouseDoubleClick);
             // 
-            // pictureBox1
+            // pictureBoxLogo
             // 
-            this.pictureBox1.Anchor = System.Windows.Forms.AnchorStyles.Top;
-            this.pictureBox1.Image = ((System.Drawing.Image)(resources.GetObject("pictureBox1.Image")));
-            this.pictureBox1.Location = new System.Drawing.Point(191, 15);
-            this.pictureBox1.Name = "pictureBox1";
-            this.pictureBox1.Size = new System.Drawing.Size(240, 40);
-            this.pictureBox1.SizeMode = System.Windows.Forms.PictureBoxSizeMode.AutoSize;
-            this.pictureBox1.TabIndex = 1;
-            this.pictureBox1.TabStop = false;
+            this.pictureBoxLogo.Anchor = System.Windows.Forms.AnchorStyles.Top;
+            this.pictureBoxLogo.Image = ((System.Drawing.Image)(resources.GetObject("pictureBoxLogo.Image")));
+            this.pictureBoxLogo.Location = new System.Drawing.Point(191, 15);
+            this.pictureBoxLogo.Name = "pictureBoxLogo";
+            this.pictureBoxLogo.Size = new System.Drawing.Size(240, 40);
+            this.pictureBoxLogo.SizeMode = System.Windows.Forms.PictureBoxSizeMode.AutoSize;
+            this.pictureBoxLogo.TabIndex = 1;
+            this.pictureBoxLogo.TabStop = false;
             // 
-            // button1
+            // buttonClear
             // 
-            this.button1.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.button1.Location = new System.Drawing.Point(519, 50);
-            this.button1.Name = "button1";
-            this.button1.Size = new System.Drawing.Size(76, 23);
-            this.button1.TabIndex = 2;
-            this.button1.Text = "Clear";
-            this.button1.UseVisualStyleBackColor = true;
-            this.button1.Click += new System.EventHandler(this.button1_Click);
+            this.buttonClear.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.buttonClear.Location = new System.Drawing.Point(519, 50);
+            this.buttonClear.Name = "buttonClear";
+            this.buttonClear.Size = new System.Drawing.Size(76, 23);
+            this.buttonClear.TabIndex = 2;
+            this.buttonClear.Text = "Clear";
+            this.buttonClear.UseVisualStyleBackColor = true;
+            this.buttonClear.Click += new System.EventHandler(this.buttonClear_Click);
             // 
             // labelUpgradeAccount
             // 
@@ -121,18 +121,18 @@ namespace Zentatro
             this.ClientSize = new System.Drawing.Size(622, 335);
             this.Controls.Add(this.labelContactSupport);
             this.Controls.Add(this.labelUpgradeAccount);
-            this.Controls.Add(this.button1);
-            this.Controls.Add(this.pictureBox1);
+            this.Controls.Add(this.buttonClear);
+            this.Controls.Add(this.pictureBoxLogo);
             this.Controls.Add(this.conversionsUiList);
             this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
             this.MaximizeBox = false;
-            this.Name = "Form1";
+            this.Name = "RecentConversions";
             this.ShowInTaskbar = false;
             this.Text = "Recent conversions";
-            this.Deactivate += new System.EventHandler(this.Form1_Deactivate);
-            this.Load += new System.EventHandler(this.Form1_Load);
-            this.Resize += new System.EventHandler(this.Form1_Resize);
-            ((System.ComponentModel.ISupportInitialize)(this.pictureBox1)).EndInit();
+            this.Deactivate += new System.EventHandler(this.RecentConversions_Deactivate);
+            this.Load += new System.EventHandler(this.RecentConversions_Load);
+            this.Resize += new System.EventHandler(this.RecentConversions_Resize);
+            ((System.ComponentModel.ISupportInitialize)(this.pictureBoxLogo)).EndInit();
             this.ResumeLayout(false);
             this.PerformLayout();
 
@@ -140,8 +140,8 @@ namespace Zentatro
 
         private System.Windows.Forms.NotifyIcon ZentatroNotifyIcon;
         private System.Windows.Forms.ListView conversionsUiList;
-        private System.Windows.Forms.PictureBox pictureBox1;
-        private System.Windows.Forms.Button button1;
+        private System.Windows.Forms.PictureBox pictureBoxLogo;
+        private System.Windows.Forms.Button buttonClear;
         private System.Windows.Forms.LinkLabel labelUpgradeAccount;
         private System.Windows.Forms.LinkLabel labelContactSupport;
     }

@@ -995,7 +995,7 @@ namespace Zentatro
         /// The form has no taskbar button, so a minimized window is hidden and can only be reopened
         /// from the tray icon.
         /// </summary>
-        private void Form1_Resize(object sender, EventArgs e)
+        private void RecentConversions_Resize(object sender, EventArgs e)
         {
             if (this.WindowState == FormWindowState.Minimized)
             {
@@ -1003,7 +1003,7 @@ namespace Zentatro
             }
         }
 
-        private void Form1_Load(Object sender, EventArgs e)
+        private void RecentConversions_Load(Object sender, EventArgs e)
         {
 
         }
@@ -1143,7 +1143,7 @@ namespace Zentatro
         {
         }
 
-        private void button1_Click(object sender, EventArgs e)
+        private void buttonClear_Click(object sender, EventArgs e)
         {
             // Only finished conversions are cleared. Active ones are listed again by the reload.
             ConversionsController.ClearConversions(ConversionsController.StageProcessed);
@@ -1183,7 +1183,7 @@ namespace Zentatro
         {
         }
 
-        private void ZentatroNotifyIcon_MouseDoubleClick_1(object sender, MouseEventArgs e)
+        private void ZentatroNotifyIcon_MouseDoubleClick(object sender, MouseEventArgs e)
         {
             this.Activate();
             this.Show();
@@ -1243,7 +1243,7 @@ namespace Zentatro
             }
         }
 
-        private void Form1_Deactivate(object sender, EventArgs e)
+        private void RecentConversions_Deactivate(object sender, EventArgs e)
         {
 
         }

@@ -82,7 +82,7 @@ namespace Zentatro.Tests
                 Helpers.Call(tray, "ZentatroNotifyIcon_MouseClick", null, null);
                 Assert.True(tray.Visible);
 
-                Helpers.Call(tray, "button1_Click", null, null);
+                Helpers.Call(tray, "buttonClear_Click", null, null);
                 Assert.Equal(new[] { "b.pdf" }, list.Items.Cast<ListViewItem>().Select(i => i.Text));
             }
         }
