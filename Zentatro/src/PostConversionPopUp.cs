@@ -89,7 +89,7 @@ namespace Zentatro
                     processStartInfo.Arguments = argument;
                     processStartInfo.WindowStyle = ProcessWindowStyle.Normal;
                     processStartInfo.FileName = @"explorer.exe";
-                    Process.Start(@processStartInfo);
+                    Process.Start(processStartInfo);
                 }
             }
             catch (Exception)

@@ -57,23 +57,20 @@ namespace Zentatro
 
             // This is the Windows Forms Timer, so ticks run on the UI thread, every 500 ms. Each
             // tick picks up conversions in StageUploading and announces them.
-            var refreshNewConversionsTimer = new Timer();
-            refreshNewConversionsTimer.Interval = 500;
-            this.refreshNewConversionsTimer = refreshNewConversionsTimer;
+            this.refreshNewConversionsTimer = new Timer();
+            this.refreshNewConversionsTimer.Interval = 500;
             this.refreshNewConversionsTimer.Tick += RefreshNewConversions;
             this.refreshNewConversionsTimer.Start();
 
-            var retrieveConversionsTimer = new Timer();
+            this.retrieveConversionsTimer = new Timer();
             // The poll rate is fixed at construction: 1 s for subscribed users and 20 s for
             // others. A change of subscription has no effect until the form is created again.
-            retrieveConversionsTimer.Interval = subscribed ? 1000 : 20000; // Subscribed user recieves results faster...
-            this.retrieveConversionsTimer = retrieveConversionsTimer;
+            this.retrieveConversionsTimer.Interval = subscribed ? 1000 : 20000; // Subscribed user recieves results faster...
             this.retrieveConversionsTimer.Tick += RetrieveConversionsOnTimer;
             this.retrieveConversionsTimer.Start();
 
-            var upgradeSuggestionsTimer = new Timer();
-            upgradeSuggestionsTimer.Interval = UpgradeSuggestionsInterval();
-            this.upgradeSuggestionsTimer = upgradeSuggestionsTimer;
+            this.upgradeSuggestionsTimer = new Timer();
+            this.upgradeSuggestionsTimer.Interval = UpgradeSuggestionsInterval();
             this.upgradeSuggestionsTimer.Tick += this.SuggestUpgrade;
             if (!subscribed)
             {
@@ -210,7 +207,7 @@ namespace Zentatro
                 // The balloon is kept up for 9000 to 14999 ms, chosen at random.
                 this.ZentatroNotifyIcon.ShowBalloonTip(random.Next(9000, 15000));
             }
-            catch (Exception ex)
+            catch (Exception)
             {
 
             }
@@ -229,13 +226,13 @@ namespace Zentatro
                 // is shown so that it can be copied.
                 Process.Start(SettingsController.GetHomePageUrl(AuthenticationController.GetUserToken()));
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 try
                 {
                     Process.Start("IExplore.exe", SettingsController.GetHomePageUrl(null));
                 }
-                catch (Exception other)
+                catch (Exception)
                 {
                     MessageBox.Show("Please copy this link in your browser: " + SettingsController.GetHomePageUrl(null), "Unable to start your browser");
                 }
@@ -262,7 +259,7 @@ namespace Zentatro
                         Application.Exit();
                     }
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     Application.Exit();
                  }
@@ -308,7 +305,7 @@ namespace Zentatro
                         this.WindowState = FormWindowState.Minimized;
                     }
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     // If the confirmation dialog fails, the user is signed out without being
                     // asked.
@@ -334,13 +331,13 @@ namespace Zentatro
             {
                 Process.Start(SettingsController.GetUpgradeUrl(AuthenticationController.GetUserToken()));
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 try
                 {
                     Process.Start("IExplore.exe", SettingsController.GetUpgradeUrl(AuthenticationController.GetUserToken()));
                 }
-                catch (Exception other)
+                catch (Exception)
                 {
                     MessageBox.Show("Please copy this link in your browser: " + SettingsController.GetUpgradeUrl(null), "Unable to start your browser");
                 }
@@ -355,13 +352,13 @@ namespace Zentatro
             {
                 Process.Start(SettingsController.GetSupportUrl(AuthenticationController.GetUserToken()));
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 try
                 {
                     Process.Start("IExplore.exe", SettingsController.GetSupportUrl(null));
                 }
-                catch (Exception other)
+                catch (Exception)
                 {
                     MessageBox.Show("Please email to support@zentatro.example", "Unable to start your email");
                 }
@@ -418,7 +415,7 @@ namespace Zentatro
                 imageList.Images.Add(".zip", Image.FromFile(System.IO.Path.Combine(SettingsController.GetCurrentPath(), "Resources\\zip.png")));
                 imageList.Images.Add(".any", Image.FromFile(System.IO.Path.Combine(SettingsController.GetCurrentPath(), "Resources\\any.png")));
             }
-            catch (Exception ex)
+            catch (Exception)
             {
 
             }
@@ -476,7 +473,7 @@ namespace Zentatro
                     this.worker.RunWorkerAsync();
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
 
             }
@@ -622,7 +619,7 @@ namespace Zentatro
                         ReloadConversionsList();
 
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     // Continue...
                 }
@@ -711,7 +708,7 @@ namespace Zentatro
                     }
                     ReloadConversionsList();
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     // Continue...
                 }
@@ -742,7 +739,7 @@ namespace Zentatro
                     lvi.SubItems.Add(status);
                     items.Add(lvi);
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     // Continue...
                 }
@@ -774,7 +771,7 @@ namespace Zentatro
                     lvi.SubItems.Add(status);
                     items.Add(lvi);
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     // Continue...
                 }
@@ -791,7 +788,7 @@ namespace Zentatro
                 this.LoadProcessingConversions();
                 this.LoadProcessedConversions();
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 
             }
@@ -933,7 +930,7 @@ namespace Zentatro
             {
                 FireBalloon(action, title, detail, 15);
             }
-            catch(Exception ex)
+            catch(Exception)
             {
                 // Continue...
             }           
@@ -985,7 +982,7 @@ namespace Zentatro
             {
                 FireBalloon(action, title, detail, 15);
             }
-            catch(Exception ex)
+            catch(Exception)
             {
                 // Continue...
             }
@@ -1031,7 +1028,7 @@ namespace Zentatro
                     }
 
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 FireBalloon("NoAction", "Unable to find the file.", "File is deleted, renamed or moved to another location.", 7);
             }
@@ -1050,13 +1047,13 @@ namespace Zentatro
             {
                 Process.Start(SettingsController.GetUpgradeUrl(AuthenticationController.GetUserToken()));
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 try
                 {
                     Process.Start("IExplore.exe", SettingsController.GetUpgradeUrl(AuthenticationController.GetUserToken()));
                 }
-                catch (Exception other)
+                catch (Exception)
                 {
                     MessageBox.Show("Please copy this link in your browser: " + SettingsController.GetUpgradeUrl(null), "Unable to start your browser");
                 }
@@ -1070,13 +1067,13 @@ namespace Zentatro
             {
                 Process.Start(SettingsController.GetSupportUrl(null));
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 try
                 {
                     Process.Start("IExplore.exe", SettingsController.GetSupportUrl(null));
                 }
-                catch (Exception other)
+                catch (Exception)
                 {
                     MessageBox.Show("Please email to support@zentatro.example", "Unable to start your email");
                 }
@@ -1134,7 +1131,7 @@ namespace Zentatro
                 this.ZentatroNotifyIcon.BalloonTipText = message;
                 this.ZentatroNotifyIcon.ShowBalloonTip(seconds * 1000);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
         }
@@ -1211,13 +1208,13 @@ namespace Zentatro
             {
                 Process.Start(SettingsController.GetUpgradeUrl(AuthenticationController.GetUserToken()));
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 try
                 {
                     Process.Start("IExplore.exe", SettingsController.GetUpgradeUrl(AuthenticationController.GetUserToken()));
                 }
-                catch (Exception other)
+                catch (Exception)
                 {
                     MessageBox.Show("Please copy this link in your browser: " + SettingsController.GetUpgradeUrl(null), "Unable to start your browser");
                 }
@@ -1230,13 +1227,13 @@ namespace Zentatro
             {
                 Process.Start(SettingsController.GetSupportUrl(AuthenticationController.GetUserToken()));
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 try
                 {
                     Process.Start("IExplore.exe", SettingsController.GetSupportUrl(null));
                 }
-                catch (Exception other)
+                catch (Exception)
                 {
                     MessageBox.Show("Please email to support@zentatro.example", "Unable to start your email");
                 }
@@ -1298,8 +1295,8 @@ namespace Zentatro
 
         private void conversionsUiList_KeyPress(object sender, KeyPressEventArgs e)
         {
-            // Character 13 is Enter. MultiSelect is off, so at most one item is opened.
-            if(e.KeyChar == 13) 
+            // MultiSelect is off, so at most one item is opened.
+            if(e.KeyChar == (char)Keys.Enter) 
             {
                 System.Windows.Forms.ListView.SelectedListViewItemCollection selectedItems = this.conversionsUiList.SelectedItems;
                 foreach(ListViewItem selectedItem in selectedItems)

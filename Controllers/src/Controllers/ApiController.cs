@@ -46,7 +46,7 @@ namespace Controllers
                     return new Response<User>(Messages.ParseStatus(responseStatus));
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 return new Response<User>(Messages.LocalApplicationError);
             }
@@ -68,7 +68,7 @@ namespace Controllers
 
                 return new Response<string>(Messages.ParseStatus(responseStatus));
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 return new Response<string>(Messages.LocalApplicationError);
             }
@@ -96,7 +96,7 @@ namespace Controllers
 
                 return new Response<string>(Messages.ParseStatus(responseStatus));
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 return new Response<string>(Messages.LocalApplicationError);
             }
@@ -128,7 +128,7 @@ namespace Controllers
                     return new Response<string>(Messages.ParseStatus(responseStatus));
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 return new Response<string>(Messages.LocalApplicationError);
             }
@@ -151,7 +151,7 @@ namespace Controllers
 
                 return new Response<string>(Messages.ParseStatus(responseStatus));
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 return new Response<string>(Messages.LocalApplicationError);
             }
@@ -199,7 +199,7 @@ namespace Controllers
                     return new Response<ConversionStatus>(Messages.ParseStatus(responseStatus));
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 return new Response<ConversionStatus>(Messages.LocalApplicationError);
             }
@@ -224,7 +224,7 @@ namespace Controllers
 
                 return new Response<string>(Messages.OK);    
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 return new Response<string>(Messages.LocalApplicationError);
             }
@@ -262,7 +262,7 @@ namespace Controllers
                     return new Response<int>(Messages.ParseStatus(responseStatus));
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 return new Response<int>(Messages.LocalApplicationError);
             }
@@ -328,8 +328,7 @@ namespace Controllers
             // complete when sent.
             requestStream.Close();
 
-            WebResponse webResponse = null;
-            webResponse = webRequest.GetResponse();
+            WebResponse webResponse = webRequest.GetResponse();
 
             Stream stream = webResponse.GetResponseStream();
             StreamReader reader = new StreamReader(stream);

@@ -40,7 +40,7 @@ namespace Controllers
                 // return the response from the API
                 return response.message;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return Messages.LocalApplicationError;
             }
@@ -73,7 +73,7 @@ namespace Controllers
                 conn.Close();
                 return true;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return false;
             }
@@ -95,7 +95,7 @@ namespace Controllers
 
                 return IsAuthenticated();
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return false;
             }
@@ -139,7 +139,7 @@ namespace Controllers
                 conn.Close();
                 return true;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return false;
             }
@@ -173,7 +173,7 @@ namespace Controllers
                 conn.Close();
                 return token;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return null;
             }
@@ -207,7 +207,7 @@ namespace Controllers
                 conn.Close();
                 return name;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return null;
             }
@@ -240,7 +240,7 @@ namespace Controllers
                 conn.Close();
                 return email;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return null;
             }
@@ -275,7 +275,7 @@ namespace Controllers
                 conn.Close();
                 return subscribed;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return false;
             }
@@ -310,7 +310,7 @@ namespace Controllers
                 conn.Close();
                 return collection;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return null;
             }
@@ -341,7 +341,7 @@ namespace Controllers
                 conn.Close();
                 return true;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return false;
             }

@@ -70,7 +70,7 @@ namespace Controllers
 
                 return true;
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 return false;
             }
@@ -159,7 +159,7 @@ namespace Controllers
 
                     return true;
                 }
-                catch (Exception e)
+                catch (Exception)
                 {
                     return false;
                 }
@@ -200,7 +200,7 @@ namespace Controllers
 
                     return result;
                 }
-                catch (Exception e)
+                catch (Exception)
                 {
                     return null;
                 }
@@ -241,7 +241,7 @@ namespace Controllers
 
                     return result;
                 }
-                catch (Exception e)
+                catch (Exception)
                 {
                     return null;
                 }
@@ -276,7 +276,7 @@ namespace Controllers
 
                 return true;
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 return false;
             }
@@ -306,7 +306,7 @@ namespace Controllers
 
                 return true;
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 return false;
             }
@@ -334,7 +334,7 @@ namespace Controllers
 
                 return true;
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 return false;
             }
@@ -365,7 +365,7 @@ namespace Controllers
 
                 return true;
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 return false;
             }
@@ -393,7 +393,7 @@ namespace Controllers
 
                 return true;
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 return false;
             }
@@ -421,7 +421,7 @@ namespace Controllers
 
                 return true;
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 return false;
             }
@@ -464,7 +464,7 @@ namespace Controllers
 
                 return true;
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 return false;
             }
@@ -496,7 +496,7 @@ namespace Controllers
 
                 return true;
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 return false;
             }
@@ -525,7 +525,7 @@ namespace Controllers
 
                 return Convert.ToInt32(demoConversionCount);
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 return SettingsController.GetMaxDemoConversionRequestsCount() + 1;
             }
@@ -558,7 +558,7 @@ namespace Controllers
 
                 return true;
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 return false;
             }

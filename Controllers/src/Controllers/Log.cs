@@ -25,7 +25,7 @@ namespace Controllers
                 sw.Close();
                 fs.Close();
             }
-            catch (Exception ex)
+            catch (Exception)
             {
 
             }
